@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// 游戏标签
+/// </summary>
+public class GameTags
+{
+
+}
