@@ -86,5 +86,14 @@ public class BezierObject : MonoBehaviour
 
     private void DrawCurve()
     {
+        if (!ShowDebug || m_LineRenderer == null)
+        {
+            return;
+        }
+        m_LineRenderer.positionCount = _segmentNum + 1;
+        for (int i = 0; i <= _segmentNum; i++)
+        {
+            m_LineRenderer.SetPosition(i, m_Bezier.GetPoint(i / (float)_segmentNum));
+        }
     }
 }

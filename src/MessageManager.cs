@@ -74,7 +74,7 @@ public class MessageManager : BaseManager<MessageManager>
     /// </summary>
     /// <param name="_name"></param>
     /// <param name="_sender"></param>
-    public void SenderNotification(string _name, object _sender)
+    public void SenderNotification(string _name, object _sender = null)
     {
         SenderNotification(_name, _sender, null);
     }

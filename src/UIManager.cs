@@ -62,7 +62,7 @@ public class UIManager : BaseManager<UIManager>
         }
     }
 
-    public static void SetButtonEventHandler(GameObject button, EnumButtonEvent buttonEvent, UnityAction handler, OnTouchButtonHandler _parameterhandler)
+    public static void SetButtonEventHandler(GameObject button, EnumButtonEvent buttonEvent, UnityAction handler, OnTouchButtonHandler _parameterhandler = null)
     {
         ButtonScript btnScript = button.GetComponent<ButtonScript>();
         if (btnScript == null)
