@@ -147,6 +147,10 @@ public static class Host
     private static void Dump(Transform _tran, int _depth, StringBuilder _text)
     {
         _text.Append(' ', _depth * 2).Append(_tran.gameObject.name);
+        if (_tran is RectTransform && ((RectTransform)_tran).anchoredPosition != Vector2.zero)
+        {
+            _text.Append(" at=" + ((RectTransform)_tran).anchoredPosition);
+        }
         foreach (Component comp in _tran.gameObject.GetComponents<Component>())
         {
             _text.Append(Show(comp));
