@@ -44,9 +44,9 @@ public class CreatSkill
             int _nums = _config.CreatConfig.SideNum + 1;
             for (int j=0;j<_nums; j++)
             {
-                // The x offset is j*d - ((n-1)*d - d/2). With n = 3 and d = 1 this gives -1.5,
-                // -0.5 and 0.5.
-                Vector3 _disoffset = Vector3.zero - new Vector3((_nums - 1) * _config.CreatConfig.SideIntervalDis- _config.CreatConfig.SideIntervalDis / 2, 0, 0) + new Vector3(j * _config.CreatConfig.SideIntervalDis, 0, 0);
+                // The x offset is j*d - (n-1)*d/2, centred on the shot point. With n = 3 and d = 1
+                // this gives -1, 0 and 1.
+                Vector3 _disoffset = Vector3.zero - new Vector3((_nums - 1) * _config.CreatConfig.SideIntervalDis / 2, 0, 0) + new Vector3(j * _config.CreatConfig.SideIntervalDis, 0, 0);
                 // The offset is in the shot point's local space, so the row turns with the
                 // launcher.
                 Vector3 _offsetpos = _sprite.m_ShotPoint.TransformPoint(_disoffset);

@@ -371,6 +371,10 @@ namespace UnityEngine
 
         internal bool Ready()
         {
+            if (Time.frameCount <= m_Frame)
+            {
+                return false;
+            }
             if (m_Wait is WaitForSeconds)
             {
                 return Time.time >= m_Until - 1e-4f;
@@ -383,7 +387,7 @@ namespace UnityEngine
             {
                 return ((Coroutine)m_Wait).m_Done;
             }
-            return Time.frameCount > m_Frame;
+            return true;
         }
 
         internal void Step()
