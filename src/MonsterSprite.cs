@@ -141,7 +141,8 @@ public class MonsterSprite : FightSprite
 
         if (m_IsBoss)
         {
-            if (BaseManager<UIManager>.Instance.OnGetUI<BossUI>(EnumUIType.BossUI) != null)
+            // A dead boss's BossUI closes itself once it has slid out (BossUI.OnBossDeadCB).
+            if (!IsDead() && BaseManager<UIManager>.Instance.OnGetUI<BossUI>(EnumUIType.BossUI) != null)
             {
                 BaseManager<UIManager>.Instance.OnCloseUI(EnumUIType.BossUI);
             }
