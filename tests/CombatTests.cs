@@ -73,7 +73,7 @@ public class CombatTests : GameTest
         Assert.Equal(Scene.m_Player.GetProperty(EnumPropertyType.HP) / 100, Fill(Canvas + "GameUI(Clone)/TopGroup/PlayerHP/HPGroup/HP"));
         Assert.True(first.IsDead() && !Scene.m_MonsterList.Contains(first));
         Assert.True(Find("GameManager/PoolObject/AircraftBomb(Clone)").activeSelf);
-        Assert.True(Find("GameManager/PoolObject/FractureFx(Clone)").activeSelf);
+        Assert.All(Find("GameManager/PoolObject/FractureFx(Clone)").GetComponentsInChildren<Rigidbody>(), r => Assert.True(!r.isKinematic && r.transform.localPosition != Vector3.zero));
         Assert.Contains("[audio] Grenade_Bomb", Log);
         Assert.Contains("[audio] MonsterDeadAudio", Log);
         Assert.DoesNotContain("Exception", Log);

@@ -37,6 +37,10 @@ public class FightTests : GameTest
             Near(corners[i], Scene.m_MonsterList[i].Tran.position);
         }
         Assert.Contains("[audio] GameBGM (loop)", Log);
+        Transform rock = Find("GameManager/PoolObject/Level_1(Clone)/Rock").transform;
+        Quaternion turned = rock.rotation;
+        Run("wait 0.1");
+        Assert.NotEqual(turned, rock.rotation);
     }
 
     [Fact]
