@@ -202,11 +202,13 @@ public class GlobalPoolManager : BaseManager<GlobalPoolManager>
     /// <param name="_listener"></param>
     public void RemoveData(PoolListener _listener)
     {
-        if (!_listener.m_IsManager)
+        // A sleeper the pool destroyed itself has left it already, and may have emptied it.
+        if (!_listener.m_IsManager || !m_AllDic.ContainsKey(_listener.Prefab))
         {
             return;
         }
         m_ActiveDic[_listener.Prefab].Remove(_listener.Data);
+        m_SleepDic[_listener.Prefab].Remove(_listener.Data);
         m_AllDic[_listener.Prefab].Remove(_listener.Data);
         // 如果所有池资源没了，清空池
         if (m_AllDic[_listener.Prefab].Count <= 0)

@@ -10,8 +10,6 @@ public class PoolListener : MonoBehaviour {
     public PoolData Data;
     public TimeBaseData Life;
 
-    private bool IsUnload;
-
     public void SetData(GameObject _prefab, PoolData _data, float _time, bool _ismanager) {
         Prefab = _prefab;
         Data = _data;
@@ -49,14 +47,11 @@ public class PoolListener : MonoBehaviour {
         // activeSelf stays true when only a parent was deactivated, so that case does not unload.
         if (gameObject.activeSelf) { return; }
 
-        // Set before Unload so OnDestroy will not also call RemoveData for the same listener.
-        IsUnload = true;
         BaseManager<GlobalPoolManager>.Instance.Unload(this);     
     }
 
     private void OnDestroy() {
-        if (!IsUnload) {
-            BaseManager<GlobalPoolManager>.Instance.RemoveData(this);
-        }
+        // Leaves the pool whether in use or asleep: a sleeper can be destroyed with its parent.
+        BaseManager<GlobalPoolManager>.Instance.RemoveData(this);
     }
 }

@@ -32,6 +32,12 @@ public class ToolTests : GameTest
         Assert.False(kept == null);
         Run("wait 0.2");
         Assert.True(kept == null);
+
+        GameObject parent = new GameObject("Parent");
+        Pool.CreatObject("Prefabs/Fx/HitFx", parent.transform).SetActive(false);
+        Object.Destroy(parent);
+        Run("wait 0.1");
+        Assert.True(Pool.CreatObject("Prefabs/Fx/HitFx").activeInHierarchy);
     }
 
     [Fact]
