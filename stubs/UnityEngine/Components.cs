@@ -153,20 +153,20 @@ namespace UnityEngine
 
     public enum ForceMode
     {
-        Force,
         Impulse
     }
 
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public bool useGravity = true;
-        public float mass = 1;
         public Vector3 velocity;
 
-        public void AddForce(Vector3 _force, ForceMode _mode = ForceMode.Force)
+        /// <summary>
+        /// An impulse on a body of mass 1.
+        /// </summary>
+        public void AddForce(Vector3 _force, ForceMode _mode)
         {
-            velocity += _force / mass * (_mode == ForceMode.Impulse ? 1 : Time.fixedDeltaTime);
+            velocity += _force;
         }
 
         internal void Step(float _time)
@@ -175,10 +175,7 @@ namespace UnityEngine
             {
                 return;
             }
-            if (useGravity)
-            {
-                velocity += new Vector3(0, -9.81f, 0) * _time;
-            }
+            velocity += new Vector3(0, -9.81f, 0) * _time;
             transform.position += velocity * _time;
         }
     }
@@ -276,12 +273,8 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        /// <summary>Stand-in only: how many times the trail was cleared.</summary>
-        public int Clears { get; private set; }
-
         public void Clear()
         {
-            Clears++;
         }
     }
 

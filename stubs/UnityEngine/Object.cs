@@ -83,7 +83,6 @@ namespace UnityEngine
         internal bool m_IsPrefab;
         internal bool m_KeepOnLoad;
         public int layer;
-        public string tag = "Untagged";
 
         public GameObject() : this("New Game Object")
         {
@@ -195,12 +194,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
         /// <summary>
         /// Calls the named method on every script of this object, passing the value when the
         /// method takes one.
@@ -239,11 +232,6 @@ namespace UnityEngine
         {
             get { return m_GameObject.name; }
             set { m_GameObject.name = value; }
-        }
-
-        public string tag
-        {
-            get { return m_GameObject.tag; }
         }
 
         public T GetComponent<T>()
@@ -315,16 +303,6 @@ namespace UnityEngine
             }
             return co;
         }
-
-        public void StopAllCoroutines()
-        {
-            World.s_Coroutines.RemoveAll(c => c.m_Owner == this);
-        }
-
-        public static void print(object _message)
-        {
-            Debug.Log(_message);
-        }
     }
 
     public class ScriptableObject : Object
@@ -358,62 +336,35 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_Owner;
         internal bool m_Done;
-        private Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
-        private object m_Wait;
+        private IEnumerator m_Routine;
         private int m_Frame;
         private float m_Until;
 
         internal Coroutine(MonoBehaviour _owner, IEnumerator _routine)
         {
             m_Owner = _owner;
-            m_Stack.Push(_routine);
+            m_Routine = _routine;
         }
 
+        /// <summary>
+        /// Not before the next frame: then at once after null, when the game time has passed after
+        /// WaitForSeconds, when done after an AsyncOperation.
+        /// </summary>
         internal bool Ready()
         {
-            if (Time.frameCount <= m_Frame)
-            {
-                return false;
-            }
-            if (m_Wait is WaitForSeconds)
-            {
-                return Time.time >= m_Until - 1e-4f;
-            }
-            if (m_Wait is AsyncOperation)
-            {
-                return ((AsyncOperation)m_Wait).isDone;
-            }
-            if (m_Wait is Coroutine)
-            {
-                return ((Coroutine)m_Wait).m_Done;
-            }
-            return true;
+            object wait = m_Routine.Current;
+            return Time.frameCount > m_Frame && (wait is WaitForSeconds ? Time.time >= m_Until - 1e-4f :
+                !(wait is AsyncOperation) || ((AsyncOperation)wait).isDone);
         }
 
         internal void Step()
         {
-            while (m_Stack.Count > 0)
+            m_Done = !m_Routine.MoveNext();
+            m_Frame = Time.frameCount;
+            if (m_Routine.Current is WaitForSeconds)
             {
-                IEnumerator top = m_Stack.Peek();
-                if (!top.MoveNext())
-                {
-                    m_Stack.Pop();
-                    continue;
-                }
-                m_Wait = top.Current;
-                if (m_Wait is IEnumerator)
-                {
-                    m_Stack.Push((IEnumerator)m_Wait);
-                    continue;
-                }
-                m_Frame = Time.frameCount;
-                if (m_Wait is WaitForSeconds)
-                {
-                    m_Until = Time.time + ((WaitForSeconds)m_Wait).m_Seconds;
-                }
-                return;
+                m_Until = Time.time + ((WaitForSeconds)m_Routine.Current).m_Seconds;
             }
-            m_Done = true;
         }
     }
 
@@ -436,6 +387,5 @@ namespace UnityEngine
     public sealed class CreateAssetMenuAttribute : Attribute
     {
         public string menuName;
-        public string fileName;
     }
 }

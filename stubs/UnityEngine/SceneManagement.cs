@@ -17,20 +17,12 @@ namespace UnityEngine.SceneManagement
 
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public static class SceneManager
     {
-        internal static Scene s_Active;
-
         public static UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
-        public static Scene GetActiveScene()
-        {
-            return s_Active;
-        }
 
         public static AsyncOperation LoadSceneAsync(string _name)
         {

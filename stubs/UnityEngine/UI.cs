@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's UI (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events):
 // images, the scroll view, pointer events and the handler interfaces. UI world space is screen
 // pixels. PointerInput is stand-in only: the host calls it to click and drag as a finger would.
-using System;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events

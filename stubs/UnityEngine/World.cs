@@ -317,8 +317,7 @@ namespace UnityEngine
                     DestroyNow(root);
                 }
             }
-            SceneManager.s_Active = new Scene(name);
-            SceneManager.sceneLoaded?.Invoke(SceneManager.s_Active, LoadSceneMode.Single);
+            SceneManager.sceneLoaded?.Invoke(new Scene(name), LoadSceneMode.Single);
             s_SceneOperation.isDone = true;
         }
         #endregion
