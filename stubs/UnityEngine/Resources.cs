@@ -290,7 +290,7 @@ namespace UnityEngine
 
         private static bool Serialized(FieldInfo _f)
         {
-            return !_f.IsInitOnly && !_f.IsNotSerialized && (_f.IsPublic || _f.IsDefined(typeof(SerializeField)));
+            return !_f.IsInitOnly && !_f.IsDefined(typeof(NonSerializedAttribute)) && (_f.IsPublic || _f.IsDefined(typeof(SerializeField)));
         }
 
         private static void CopyFields(object _from, object _to, Type _type, Dictionary<Object, Object> _map)
