@@ -43,19 +43,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Builds a fresh copy of a prefab (or of a live object) under the parent, keeping the
-        /// original's local pose.
+        /// Builds a fresh copy of a prefab object under the parent, keeping its local pose.
         /// </summary>
         public static Object Instantiate(Object _original, Transform _parent)
         {
-            GameObject source = _original is Component ? ((Component)_original).gameObject : _original as GameObject;
-            GameObject copy = Cloner.Clone(source, _parent);
-            return _original is Component ? copy.GetComponent(_original.GetType()) : copy;
-        }
-
-        public static Object Instantiate(Object _original)
-        {
-            return Instantiate(_original, null);
+            return Cloner.Clone((GameObject)_original, _parent);
         }
 
         /// <summary>
