@@ -254,7 +254,6 @@ namespace UnityEngine
                 }
             }
             copy.transform.SetParent(_parent, false);
-            copy.m_ActiveSelf = false;
             copy.SetActive(_source.m_ActiveSelf);
             return copy;
         }
@@ -262,7 +261,6 @@ namespace UnityEngine
         private static GameObject Copy(GameObject _source, Dictionary<Object, Object> _map)
         {
             GameObject obj = _source.transform is RectTransform ? new GameObject(_source.name, typeof(RectTransform)) : new GameObject(_source.name);
-            obj.m_ActiveSelf = _source.m_ActiveSelf;
             obj.layer = _source.layer;
             obj.m_ActiveSelf = false;
             _map[_source] = obj;
