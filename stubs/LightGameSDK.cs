@@ -9,8 +9,6 @@ namespace ByteDance.Union
     public interface ILGSdkInitCallback
     {
         void OnInitSuccess();
-
-        void OniOSSdkInitSuccess(string deviceID, string installID, string ssID, string userUniqueID);
     }
 
     public interface ILGPrivacyPolicyCallback

@@ -48,9 +48,9 @@ public class FightTests : GameTest
     {
         Fight(0, 2);
         Run("key Horizontal 1", "wait 1");
-        Near(Vector3.right, Scene.m_Player.GetCurForward(), 0.01f);
+        Near(new Vector3(1, 0, 0), Scene.m_Player.GetCurForward(), 0.01f);
         Run("key Horizontal 0", "wait 1");
-        Near(Vector3.right, Scene.m_Player.GetCurForward(), 0.01f);
+        Near(new Vector3(1, 0, 0), Scene.m_Player.GetCurForward(), 0.01f);
         Assert.True(Scene.m_Player.Tran.position.x > 1);
 
         FollowSprite first = Scene.m_FollowList[0], second = Scene.m_FollowList[1];
@@ -59,7 +59,7 @@ public class FightTests : GameTest
         Assert.InRange(Vector3.Distance(first.Tran.position, second.Tran.position), 0.1f, 0.3f);
 
         Run("mouse down 500 500", "mouse move 500 300", "wait 0.5", "mouse up");
-        Near(Vector3.back, Scene.m_Player.GetCurForward(), 0.01f);
+        Near(new Vector3(0, 0, -1), Scene.m_Player.GetCurForward(), 0.01f);
     }
 
     [Fact]

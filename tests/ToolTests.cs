@@ -118,7 +118,7 @@ public class ToolTests : GameTest
         Assert.Same(camera, obj.GetOrAddComponent<Camera>());
         Assert.Null(((GameObject)null).GetOrAddComponent<Camera>());
         Assert.Equal(42, GameScriptUtility.OnToInt("42"));
-        Assert.Equal(90, GameScriptUtility.OnDirToAngle(Vector3.right), 3);
+        Assert.Equal(90, GameScriptUtility.OnDirToAngle(new Vector3(1, 0, 0)), 3);
         Assert.Equal(0, GameScriptUtility.OnDirToAngle(Vector3.zero));
     }
 

@@ -9,7 +9,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; } = 0.02f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
     }
@@ -119,7 +119,6 @@ namespace UnityEngine
     #region Physics
     public class Collider : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
 
         public virtual Bounds bounds
@@ -253,11 +252,6 @@ namespace UnityEngine
         {
             isPlaying = true;
             Debug.Log("[audio] " + (clip == null ? "(no clip)" : clip.name) + (loop ? " (loop)" : ""));
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
         }
 
         private void OnDisable()

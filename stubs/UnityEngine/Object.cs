@@ -27,21 +27,6 @@ namespace UnityEngine
             return !(_a == _b);
         }
 
-        public override bool Equals(object _other)
-        {
-            return ReferenceEquals(this, _other);
-        }
-
-        public override int GetHashCode()
-        {
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        }
-
-        public override string ToString()
-        {
-            return name;
-        }
-
         /// <summary>
         /// Builds a fresh copy of a prefab object under the parent, keeping its local pose.
         /// </summary>
@@ -223,7 +208,6 @@ namespace UnityEngine
         public new string name
         {
             get { return m_GameObject.name; }
-            set { m_GameObject.name = value; }
         }
 
         public T GetComponent<T>()
@@ -240,44 +224,10 @@ namespace UnityEngine
         {
             return m_GameObject.GetComponentsInChildren<T>();
         }
-
-        public void SendMessage(string _method, object _value = null)
-        {
-            m_GameObject.SendMessage(_method, _value);
-        }
-
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
     }
 
     public class Behaviour : Component
     {
-        [SerializeField]
-        private bool m_Enabled = true;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set
-            {
-                if (m_Enabled == value)
-                {
-                    return;
-                }
-                m_Enabled = value;
-                if (m_Awake && gameObject.activeInHierarchy)
-                {
-                    World.Call(this, value ? "OnEnable" : "OnDisable", null);
-                }
-            }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return m_Enabled && gameObject.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour

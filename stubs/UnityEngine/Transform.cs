@@ -184,7 +184,6 @@ namespace UnityEngine
 
         public Vector3 anchoredPosition3D
         {
-            get { return localPosition; }
             set { localPosition = value; }
         }
     }

@@ -33,7 +33,6 @@ namespace UnityEngine.UI
     public class ScrollRect : Behaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public RectTransform content;
-        public bool horizontal = true;
         public bool vertical = true;
 
         public void OnBeginDrag(PointerEventData _eventData)
@@ -43,7 +42,7 @@ namespace UnityEngine.UI
         public void OnDrag(PointerEventData _eventData)
         {
             Vector2 d = _eventData.delta;
-            content.anchoredPosition += new Vector2(horizontal ? d.x : 0, vertical ? d.y : 0);
+            content.anchoredPosition += new Vector2(d.x, vertical ? d.y : 0);
         }
 
         public void OnEndDrag(PointerEventData _eventData)
@@ -97,7 +96,7 @@ namespace UnityEngine.EventSystems
             {
                 foreach (Component comp in t.gameObject.m_Components)
                 {
-                    if (comp is T && (!(comp is Behaviour) || ((Behaviour)comp).isActiveAndEnabled))
+                    if (comp is T && (!(comp is Behaviour) || comp.gameObject.activeInHierarchy))
                     {
                         return comp as T;
                     }

@@ -151,7 +151,7 @@ namespace UnityEngine
             foreach (Component comp in s_Components.ToArray())
             {
                 Behaviour b = comp as Behaviour;
-                if (b == null || b.m_Destroyed || !b.m_Awake || !b.isActiveAndEnabled)
+                if (b == null || b.m_Destroyed || !b.m_Awake || !b.gameObject.activeInHierarchy)
                 {
                     continue;
                 }
@@ -165,7 +165,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Awake (once), then OnEnable when enabled: for a component on an active object.
+        /// Awake (once), then OnEnable: for a component on an active object.
         /// </summary>
         internal static void Wake(Component _comp)
         {
@@ -174,7 +174,7 @@ namespace UnityEngine
                 _comp.m_Awake = true;
                 Call(_comp, "Awake", null);
             }
-            if (_comp is Behaviour && ((Behaviour)_comp).enabled && !_comp.m_Destroyed)
+            if (_comp is Behaviour && !_comp.m_Destroyed)
             {
                 Call(_comp, "OnEnable", null);
             }
@@ -197,7 +197,7 @@ namespace UnityEngine
                 {
                     Wake(comp);
                 }
-                else if (comp is Behaviour && comp.m_Awake && ((Behaviour)comp).enabled)
+                else if (comp is Behaviour && comp.m_Awake)
                 {
                     Call(comp, "OnDisable", null);
                 }
@@ -268,7 +268,7 @@ namespace UnityEngine
             else
             {
                 Component comp = (Component)_obj;
-                if (comp is Behaviour && comp.m_Awake && ((Behaviour)comp).isActiveAndEnabled)
+                if (comp is Behaviour && comp.m_Awake && comp.gameObject.activeInHierarchy)
                 {
                     Call(comp, "OnDisable", null);
                 }
@@ -336,7 +336,7 @@ namespace UnityEngine
                 {
                     ((Rigidbody)comp).Step(Time.fixedDeltaTime);
                 }
-                if (comp is Collider && ((Collider)comp).enabled && comp.gameObject.activeInHierarchy)
+                if (comp is Collider && comp.gameObject.activeInHierarchy)
                 {
                     colliders.Add((Collider)comp);
                 }
