@@ -96,7 +96,7 @@ namespace UnityEngine.EventSystems
             {
                 foreach (Component comp in t.gameObject.m_Components)
                 {
-                    if (comp is T && (!(comp is Behaviour) || comp.gameObject.activeInHierarchy))
+                    if (comp is T && t.gameObject.activeInHierarchy)
                     {
                         return comp as T;
                     }
