@@ -24,9 +24,9 @@ public class CreatSkill
     /// </summary>
     private static IEnumerator CreatSkillBuddleIE(FightSprite _sprite, Vector3 _pos, Vector3 _curangle, SkillDataConfig _config)
     {
-        // Step between volleys is (MaxAngle - MinAngle) / CreatNum. With -30, 30 and 3 the step is
-        // 20, so the volleys face -10, 10 and 30, because the step is added before the first shot.
-        float _angle = (_config.CreatConfig.MaxAngle - _config.CreatConfig.MinAngle) / _config.CreatConfig.CreatNum;
+        // Step between volleys is (MaxAngle - MinAngle) / (CreatNum - 1), added after each volley.
+        // With -30, 30 and 3 the step is 30, so the volleys face -30, 0 and 30.
+        float _angle = (_config.CreatConfig.MaxAngle - _config.CreatConfig.MinAngle) / (_config.CreatConfig.CreatNum - 1);
         Vector3 _startangle = _config.CreatConfig.UseSelfAngle ? _curangle : Vector3.zero;
         _startangle.y += _config.CreatConfig.MinAngle;
         for (int i=0;i< _config.CreatConfig.CreatNum; i++)
@@ -39,7 +39,6 @@ public class CreatSkill
             {
                 break;
             }
-            _startangle.y += _angle;
             // 中间为原点
             int _nums = _config.CreatConfig.SideNum + 1;
             for (int j=0;j<_nums; j++)
@@ -52,6 +51,7 @@ public class CreatSkill
                 Vector3 _offsetpos = _sprite.m_ShotPoint.TransformPoint(_disoffset);
                 OnCreatSkillBuddleObj(_sprite, _config, _offsetpos, _startangle);
             }
+            _startangle.y += _angle;
         }
     }
     private static void OnCreatSkillBuddleObj(FightSprite _sprite, SkillDataConfig _config, Vector3 _pos,Vector3 _angle)

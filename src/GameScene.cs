@@ -308,6 +308,24 @@ public class GameScene : BaseScene
 
     private void OnClearGame()
     {
+        // The player and escorts go first, as on a replay; a level started with no replay before
+        // it still has the last one's.
+        if (m_Player != null)
+        {
+            m_Player.Obj.SetActive(false);
+
+            OnRemoveSprite(m_Player);
+            m_Player = null;
+        }
+
+        for (int i = 0; i < m_FollowList.Count; i++)
+        {
+            m_FollowList[i].Obj.SetActive(false);
+
+            OnRemoveSprite(m_FollowList[i]);
+        }
+        m_FollowList.Clear();
+
         // The i--, i++ pair leaves i at 0, so every pass removes the first element until
         // OnRemoveMonster has emptied the list.
         for (int i = 0; i < m_MonsterList.Count; i--, i++)
@@ -333,19 +351,6 @@ public class GameScene : BaseScene
         // Unpauses through the notification, so every listener, not only this scene, clears its
         // pause state.
         BaseManager<MessageManager>.Instance.SenderNotification("GamePause", null, false);
-
-        m_Player.Obj.SetActive(false);
-
-        OnRemoveSprite(m_Player);
-        m_Player = null;
-
-        for (int i = 0; i < m_FollowList.Count; i++)
-        {
-            m_FollowList[i].Obj.SetActive(false);
-
-            OnRemoveSprite(m_FollowList[i]);
-        }
-        m_FollowList.Clear();
 
         OnClearGame();
 

@@ -98,6 +98,8 @@ public class GlobalPoolManager : BaseManager<GlobalPoolManager>
                 m_SleepDic[_prefab].RemoveAt(0);
 
                 GameObject _target = _targetdata.Obj as GameObject; 
+                // The listener takes this call's lifetime, which may differ from the first one.
+                _target.GetComponent<PoolListener>().SetData(_prefab, _targetdata, _life, _ismanager);
                 _target.SetActive(true);
                 _target.transform.parent = _targetparent;
                 return _target;

@@ -32,13 +32,15 @@ public class MonsterController : UnitBaseController
         {
             return;
         }
-        // States are created once per type and cached. A missing config logs an error.
+        // States are created once per type and cached. A missing config logs an error and keeps
+        // the current state.
         if (!m_FSMDic.ContainsKey(_type))
         {
             FSMBaseState _state = m_Monster.GetFSM(_type);
             if (_state == null)
             {
                 GameDebug.Error("怪物: " + m_Monster.Tran.name + "未配置该类型FSM数据: " + _type.ToString());
+                return;
             }
             else
             {
@@ -66,6 +68,6 @@ public class MonsterController : UnitBaseController
         {
             return;
         }
-        m_CurFSM.OnUpdateState(m_Monster, _time);
+        m_CurFSM?.OnUpdateState(m_Monster, _time);
     }
 }

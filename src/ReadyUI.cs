@@ -360,9 +360,9 @@ public class ReadyUI : BaseUI
                         {
                             _curfollow.transform.parent = m_FollowItemGroup.GetChild(_curfollow.Index);
                             _curfollow.transform.localPosition = Vector3.zero;
-                            // Copies the entry into the target index and clears the source; the
-                            // source item itself is hidden below.
-                            m_SelectDataList[_index] = new AirOptionData(m_SelectDataList[_self.Index].m_Item, m_SelectDataList[_self.Index].m_Data);
+                            // Moves the entry, shared with its option item, to the target index
+                            // and clears the source; the source item itself is hidden below.
+                            m_SelectDataList[_index] = m_SelectDataList[_self.Index];
                             m_SelectDataList[_self.Index] = null;
                             OnCreatFollowItem(_index, m_SelectDataList[_index].m_Data);
                             _button.gameObject.SetActive(false);
@@ -371,7 +371,7 @@ public class ReadyUI : BaseUI
                     }
                     else
                     {
-                        m_SelectDataList[_index] = new AirOptionData(m_SelectDataList[_self.Index].m_Item, m_SelectDataList[_self.Index].m_Data);
+                        m_SelectDataList[_index] = m_SelectDataList[_self.Index];
                         m_SelectDataList[_self.Index] = null;
                         OnCreatFollowItem(_index, m_SelectDataList[_index].m_Data);
                         _button.gameObject.SetActive(false);
@@ -386,6 +386,11 @@ public class ReadyUI : BaseUI
         _button.transform.parent = m_CurFollowParent;
         _button.transform.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
         m_CurSelfParent.Find("Select").gameObject.SetActive(false);
+        // A preview still pending (dropped outside any slot) goes back to its own slot.
+        if (m_CurChangeFollow != null)
+        {
+            OnReSetFollowPos(m_CurChangeFollow.GetComponent<ReadyUIFollowItem>());
+        }
         m_CurSelfParent = null;
         m_CurFollowParent = null;
         m_CurChangeFollow = null;
@@ -400,11 +405,10 @@ public class ReadyUI : BaseUI
         int _tindex = _target.Index;
         int _sindex = _self.Index;
 
-        // Copies are taken before either slot is overwritten so neither value is lost in the swap.
-        UnitData _odata = new UnitData(_target.UnitData);
-        UnitData _sdata = new UnitData(_self.UnitData);
-        m_SelectDataList[_tindex].m_Data = _sdata;
-        m_SelectDataList[_sindex].m_Data = _odata;
+        // The entries swap, not their data: each is shared with its option item.
+        AirOptionData _odata = m_SelectDataList[_tindex];
+        m_SelectDataList[_tindex] = m_SelectDataList[_sindex];
+        m_SelectDataList[_sindex] = _odata;
 
         _target.SetData(_tindex, m_SelectDataList[_tindex].m_Data);
         OnReSetFollowPos(_target);

@@ -120,15 +120,25 @@ public class CombatTests : GameTest
         Transform delayed = Scene.m_SkillList.First(s => s.Config == Skill("FollowDelayTrack")).transform;
         Assert.True(track.forward.x < -0.1f);
         Run("wait 0.5");
-        Assert.Equal(0, delayed.forward.x, 3);
+        Assert.Equal(-0.342f, delayed.forward.x, 3);
         Run("wait 0.5");
-        Assert.True(delayed.forward.x < -0.1f);
+        Assert.True(delayed.forward.x < -0.5f);
 
         Place(0, -11, -3.9f);
         Place(1, 11, -3.9f);
         CreatSkill.CreatSkillObj(player, Skill("FollowTrack"), player.m_ShotPoint.position, player.Entity.eulerAngles);
         Run("wait 0.3");
         Assert.Equal(Vector3.forward, Scene.m_SkillList.Last(s => s.Config == Skill("FollowTrack")).transform.forward);
+    }
+
+    [Fact]
+    public void ASpreadFansItsVolleysFromTheLeastToTheGreatestAngle()
+    {
+        PlayerSprite player = Setup(0);
+        CreatSkill.CreatSkillObj(player, Skill("BossSpread"), player.m_ShotPoint.position, player.Entity.eulerAngles);
+        Run("wait 0.3");
+        IEnumerable<float> angles = Scene.m_SkillList.Where(s => s.Config == Skill("BossSpread")).Select(s => System.MathF.Round(s.transform.eulerAngles.y));
+        Assert.Equal(new float[] { 330, 0, 30 }, angles);
     }
 
     [Fact]

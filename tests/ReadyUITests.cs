@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using TMPro;
 using Xunit;
@@ -83,6 +84,16 @@ public class ReadyUITests : GameTest
     public void DraggingASlotOntoAnEmptySlotMovesItAndOntoAFilledOneSwaps()
     {
         Pick(0, 2, 3);
+        ButtonScript dragged = Find(Slots + "Group_1/FollowAirItem(Clone)").GetComponent<ButtonScript>();
+        PointerEventData data = new PointerEventData { pointerEnter = dragged.gameObject };
+        dragged.OnBeginDrag(data);
+        data.pointerEnter = Find(Slots + "Group_2/FollowAirItem(Clone)");
+        dragged.OnDrag(data);
+        data.pointerEnter = null;
+        dragged.OnEndDrag(data);
+        Assert.Equal("FollowAir_1", SlotIcon(0));
+        Assert.Equal("FollowAir_2", SlotIcon(1));
+
         Run("drag " + Slots + "Group_1/FollowAirItem(Clone) " + Slots + "Group_5");
         Assert.False(Find(Slots + "Group_1/FollowAirItem(Clone)").activeSelf);
         Assert.Equal("FollowAir_1", SlotIcon(4));
@@ -92,8 +103,12 @@ public class ReadyUITests : GameTest
         Assert.Equal("FollowAir_2", SlotIcon(2));
         Assert.False(Find(Slots + "Group_3/Select").activeSelf);
 
+        Pick(2, 0);
+        Assert.False(Find(Slots + "Group_3/FollowAirItem(Clone)").activeSelf);
+        Assert.Equal("FollowAir_3", SlotIcon(1));
+        Assert.False(Find(Slots + "Group_5/FollowAirItem(Clone)").activeSelf);
         UnitData[] sent = FightArray();
-        Assert.Equal(new int?[] { null, 7, 3, null, 5, null }, sent.Select(d => d?.Level));
+        Assert.Equal(new int?[] { null, 7, null, null, null, null }, sent.Select(d => d?.Level));
     }
 
     [Fact]

@@ -29,6 +29,7 @@ public class ToolTests : GameTest
 
         kept.SetActive(false);
         Run("wait 4.9");
+        Assert.True(timed.activeSelf);
         Assert.False(kept == null);
         Run("wait 0.2");
         Assert.True(kept == null);
