@@ -83,7 +83,7 @@ public static class Host
                 World.Frame();
                 break;
             case "drag":
-                PointerInput.Drag(Find(w[1]), Find(w[2]));
+                PointerInput.Drag(Find(w[1]), w.Skip(2).Select(Find).ToArray());
                 World.Frame();
                 break;
             case "key":

@@ -25,7 +25,8 @@ public class CreatSkill
     private static IEnumerator CreatSkillBuddleIE(FightSprite _sprite, Vector3 _pos, Vector3 _curangle, SkillDataConfig _config)
     {
         // Step between volleys is (MaxAngle - MinAngle) / (CreatNum - 1), added after each volley.
-        // With -30, 30 and 3 the step is 30, so the volleys face -30, 0 and 30.
+        // With -30, 30 and 3 the step is 30, so the volleys face -30, 0 and 30; a single volley
+        // faces MinAngle and never uses the step.
         float _angle = (_config.CreatConfig.MaxAngle - _config.CreatConfig.MinAngle) / (_config.CreatConfig.CreatNum - 1);
         Vector3 _startangle = _config.CreatConfig.UseSelfAngle ? _curangle : Vector3.zero;
         _startangle.y += _config.CreatConfig.MinAngle;

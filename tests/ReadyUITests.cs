@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using TMPro;
 using Xunit;
@@ -84,13 +83,7 @@ public class ReadyUITests : GameTest
     public void DraggingASlotOntoAnEmptySlotMovesItAndOntoAFilledOneSwaps()
     {
         Pick(0, 2, 3);
-        ButtonScript dragged = Find(Slots + "Group_1/FollowAirItem(Clone)").GetComponent<ButtonScript>();
-        PointerEventData data = new PointerEventData { pointerEnter = dragged.gameObject };
-        dragged.OnBeginDrag(data);
-        data.pointerEnter = Find(Slots + "Group_2/FollowAirItem(Clone)");
-        dragged.OnDrag(data);
-        data.pointerEnter = null;
-        dragged.OnEndDrag(data);
+        Run("drag " + Slots + "Group_1/FollowAirItem(Clone) " + Slots + "Group_2/FollowAirItem(Clone) " + Ready + "FightBtn");
         Assert.Equal("FollowAir_1", SlotIcon(0));
         Assert.Equal("FollowAir_2", SlotIcon(1));
 

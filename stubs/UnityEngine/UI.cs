@@ -112,20 +112,22 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>
-        /// Begins a drag on the first object, drags over the second and ends there.
+        /// Begins a drag on the first object, drags over the others in turn and ends on the last.
         /// </summary>
-        public static void Drag(GameObject _from, GameObject _to)
+        public static void Drag(GameObject _from, params GameObject[] _over)
         {
-            Vector2 start = _from.transform.position;
-            Vector2 end = _to.transform.position;
-            PointerEventData data = new PointerEventData { pointerEnter = _from, position = start };
+            PointerEventData data = new PointerEventData { pointerEnter = _from, position = _from.transform.position };
             IDragHandler drag = Handler<IDragHandler>(_from);
             IEndDragHandler endDrag = Handler<IEndDragHandler>(_from);
             World.Guard(() => Handler<IBeginDragHandler>(_from)?.OnBeginDrag(data));
-            data.pointerEnter = _to;
-            data.position = end;
-            data.delta = end - start;
-            World.Guard(() => drag?.OnDrag(data));
+            foreach (GameObject to in _over)
+            {
+                Vector2 end = to.transform.position;
+                data.pointerEnter = to;
+                data.delta = end - data.position;
+                data.position = end;
+                World.Guard(() => drag?.OnDrag(data));
+            }
             data.delta = Vector2.zero;
             World.Guard(() => endDrag?.OnEndDrag(data));
         }
