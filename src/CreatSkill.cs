@@ -27,7 +27,7 @@ public class CreatSkill
         // Step between volleys is (MaxAngle - MinAngle) / (CreatNum - 1), added after each volley.
         // With -30, 30 and 3 the step is 30, so the volleys face -30, 0 and 30; a single volley
         // faces MinAngle and never uses the step.
-        float _angle = (_config.CreatConfig.MaxAngle - _config.CreatConfig.MinAngle) / (_config.CreatConfig.CreatNum - 1);
+        float _anglestep = (_config.CreatConfig.MaxAngle - _config.CreatConfig.MinAngle) / (_config.CreatConfig.CreatNum - 1);
         Vector3 _startangle = _config.CreatConfig.UseSelfAngle ? _curangle : Vector3.zero;
         _startangle.y += _config.CreatConfig.MinAngle;
         for (int i=0;i< _config.CreatConfig.CreatNum; i++)
@@ -52,7 +52,7 @@ public class CreatSkill
                 Vector3 _offsetpos = _sprite.m_ShotPoint.TransformPoint(_disoffset);
                 OnCreatSkillBuddleObj(_sprite, _config, _offsetpos, _startangle);
             }
-            _startangle.y += _angle;
+            _startangle.y += _anglestep;
         }
     }
     private static void OnCreatSkillBuddleObj(FightSprite _sprite, SkillDataConfig _config, Vector3 _pos,Vector3 _angle)

@@ -147,15 +147,15 @@ public class GameScene : BaseScene
 
         // Pooled objects keep their old trail, so it is cleared and the renderer toggled after
         // moving, or a streak would be drawn from the previous position.
-        TrailRenderer[] huos = obj.GetComponentsInChildren<TrailRenderer>();
+        TrailRenderer[] trails = obj.GetComponentsInChildren<TrailRenderer>();
 
-        for (int i = 0; i < huos.Length; i++)
+        for (int i = 0; i < trails.Length; i++)
         {
-            huos[i].Clear();
+            trails[i].Clear();
 
-            huos[i].enabled = false;
+            trails[i].enabled = false;
 
-            huos[i].enabled = true;
+            trails[i].enabled = true;
         }
 
         UnitRender render = obj.GetOrAddComponent<UnitRender>();

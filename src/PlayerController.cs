@@ -21,7 +21,7 @@ public class PlayerController : UnitBaseController
     /// Shared gate for movement and input: the player must exist and be alive, control must be
     /// allowed, and the game must not be paused.
     /// </summary>
-    private bool OnCamUpdate()
+    private bool CanUpdate()
     {
         if(m_Player.Tran==null||m_Player.IsDead())
         {
@@ -41,7 +41,7 @@ public class PlayerController : UnitBaseController
     public override void OnFixUpdate(float _time)
     {
         base.OnFixUpdate(_time);
-        if (!OnCamUpdate())
+        if (!CanUpdate())
         {
             return;
         }
@@ -52,7 +52,7 @@ public class PlayerController : UnitBaseController
     {
         base.OnUpdate(_time);
 
-        if (!OnCamUpdate())
+        if (!CanUpdate())
         {
             return;
         }
@@ -108,7 +108,7 @@ public class PlayerController : UnitBaseController
     public override void OnLateUpdate(float _time)
     {
         base.OnLateUpdate(_time);
-        if (!OnCamUpdate())
+        if (!CanUpdate())
         {
             return;
         }

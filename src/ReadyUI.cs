@@ -144,8 +144,8 @@ public class ReadyUI : BaseUI
     /// </summary>
     private void OnOptionItemClickCB(ButtonScript _button, PointerEventData _eventdata)
     {
-        Transform _I = _button.transform.parent;
-        if (!m_OptionDataList.ContainsKey(_I))
+        Transform _item = _button.transform.parent;
+        if (!m_OptionDataList.ContainsKey(_item))
             return;
         BaseManager<GlobalPoolManager>.Instance.CreatAudioObject("SetAirAudio", 5f);
         int _index = -1;
@@ -154,14 +154,14 @@ public class ReadyUI : BaseUI
         // matching selection later in the array is still found and removed.
         for (int i = 0; i < m_SelectDataList.Length; i++)
         {
-            if (m_SelectDataList[i] != null && m_SelectDataList[i].m_Data.Config == m_OptionDataList[_I].m_Data.Config &&
-                m_SelectDataList[i] != m_OptionDataList[_I])
+            if (m_SelectDataList[i] != null && m_SelectDataList[i].m_Data.Config == m_OptionDataList[_item].m_Data.Config &&
+                m_SelectDataList[i] != m_OptionDataList[_item])
             {
                 // Another option with the same config already occupies a slot.
                 return;
             }
 
-            if (m_SelectDataList[i] == m_OptionDataList[_I])
+            if (m_SelectDataList[i] == m_OptionDataList[_item])
             {
                 _index = i;
                 m_SelectDataList[i] = null;
@@ -186,18 +186,18 @@ public class ReadyUI : BaseUI
                     item.gameObject.SetActive(false);
             }
 
-            _I.Find("Select").gameObject.SetActive(false);
+            _item.Find("Select").gameObject.SetActive(false);
             // A null transform hides the "UnLock" overlay on every same-config option again.
-            OnCheckSameTypeAir(null, m_OptionDataList[_I].m_Data.Config);
+            OnCheckSameTypeAir(null, m_OptionDataList[_item].m_Data.Config);
         }
         else
         {
             // A negative index means all six slots are full, so the click does nothing.
             if(_index >= 0)
             {
-                _I.Find("Select").gameObject.SetActive(true);
-                OnCheckSameTypeAir(_I, m_OptionDataList[_I].m_Data.Config);
-                m_SelectDataList[_index] = m_OptionDataList[_I];
+                _item.Find("Select").gameObject.SetActive(true);
+                OnCheckSameTypeAir(_item, m_OptionDataList[_item].m_Data.Config);
+                m_SelectDataList[_index] = m_OptionDataList[_item];
                 OnCreatFollowItem(_index, m_SelectDataList[_index].m_Data);
                 GameObject _fx = BaseManager<GlobalPoolManager>.Instance.CreatObject("Prefabs/Fx/SelectFx",
                     m_FollowItemGroup.GetChild(_index).Find("Slot"), 5, true);
