@@ -61,10 +61,6 @@ public class FightSprite : BaseSprite
     public override void OnFixUpdate(float _time)
     {
         base.OnFixUpdate(_time);
-
-        GameScene game = GameManager.Instance.CurScene as GameScene;
-
-        bool pause = game.m_GamePause;
     }
 
     public override void OnUpdate(float _time)
@@ -101,10 +97,6 @@ public class FightSprite : BaseSprite
     public override void OnLateUpdate(float _time)
     {
         base.OnLateUpdate(_time);
-
-        GameScene game = GameManager.Instance.CurScene as GameScene;
-
-        bool pause = game.m_GamePause;
     }
 
 

@@ -117,7 +117,6 @@ public class GameManager : MonoBehaviour
         AsyncOperation _asyn = SceneManager.LoadSceneAsync(info.SceneName);
         yield return _asyn;
         Debug.Log("加载完毕");
-        bool _isdone = _asyn.isDone;
 
     }
 

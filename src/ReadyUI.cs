@@ -232,7 +232,7 @@ public class ReadyUI : BaseUI
                     continue;
 
                 // Passing a transform marks every other option with that config as unavailable.
-                bool _active = _selecttran != null ? true : false;
+                bool _active = _selecttran != null;
                 item.Find("UnLock").gameObject.SetActive(_active);
             }
         }

@@ -37,7 +37,7 @@ public class ReadyUIFollowItem : BaseMonoScript
     private void OnInit()
     {
         m_IsInit = true;
-        m_Ico = transform.transform.Find("Ico").GetComponent<Image>();
+        m_Ico = transform.Find("Ico").GetComponent<Image>();
         m_FunctionIco = transform.Find("LevelGroup/Ico").GetComponent<Image>();
     }
 

@@ -21,8 +21,7 @@ namespace GameFramework
             if (typeof(T).Name.Equals("IDebuggerManager"))
             {
                 // "as" gives null when DebuggerManager cannot be cast to T.
-                T t = new DebuggerManager() as T;
-                return t;
+                return new DebuggerManager() as T;
             }
 
             return null;

@@ -227,7 +227,7 @@ namespace UnityEngine
             while (m_Next < events.Count && events[m_Next].time <= m_Time + 1e-4f)
             {
                 AnimationEvent e = events[m_Next++];
-                gameObject.SendMessage(e.functionName, e.hasFloat ? (object)e.floatParameter : null);
+                gameObject.SendMessage(e.functionName, e.hasFloat ? e.floatParameter : null);
             }
         }
     }

@@ -213,7 +213,7 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(_type) || _type == typeof(GameObject))
             {
                 Transform found = _v.GetString() == "" ? _root : _root.Find(_v.GetString());
-                return _type == typeof(GameObject) ? found.gameObject : (object)found.GetComponent(_type);
+                return _type == typeof(GameObject) ? found.gameObject : found.GetComponent(_type);
             }
             if (typeof(Object).IsAssignableFrom(_type))
             {
