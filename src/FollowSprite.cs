@@ -55,8 +55,8 @@ public class FollowSprite : FightSprite
 
         Vector3 offsetdir = target.forward;
 
-        // Spawns 0.18 units behind the target along its facing.
-        Tran.position = target.position + offsetdir * (-1) * 0.18f;
+        // Spawns DefaultFollowDis units behind the target along its facing.
+        Tran.position = target.position + offsetdir * (-1) * GameDefaultData.DefaultFollowDis;
 
         // ID must parse as an int; GameScene gives the 1-based chain index.
         BaseManager<MessageManager>.Instance.SenderNotification("FriendlyRefreshHP", int.Parse(ID), new float[] { GetProperty(EnumPropertyType.HP), GetProperty(EnumPropertyType.HPMax) });

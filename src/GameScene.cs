@@ -84,7 +84,7 @@ public class GameScene : BaseScene
 
         // The player and monsters share this height so distance checks and aiming stay on one
         // plane.
-        obj.transform.position = new Vector3(0, 3.537743f, -4);
+        obj.transform.position = new Vector3(0, GameDefaultData.DefaultYOffset, -4);
 
         UnitRender render = obj.GetOrAddComponent<UnitRender>();
 
@@ -143,7 +143,7 @@ public class GameScene : BaseScene
 
         Vector3 cornerpos = OnGetSceneCornerPos(_index);
 
-        obj.transform.position = new Vector3(cornerpos.x, 3.537743f, cornerpos.z);
+        obj.transform.position = new Vector3(cornerpos.x, GameDefaultData.DefaultYOffset, cornerpos.z);
 
         // Pooled objects keep their old trail, so it is cleared and the renderer toggled after
         // moving, or a streak would be drawn from the previous position.

@@ -5,11 +5,11 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// J7: skills, hits, monster states, HP bars and deaths.
+/// Skills, hits, monster states, HP bars and deaths.
 /// </summary>
 public class CombatTests : GameTest
 {
-    private const float Y = 3.537743f;
+    private const float Y = GameDefaultData.DefaultYOffset;
 
     private static SkillDataConfig Skill(string _name)
     {

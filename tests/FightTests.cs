@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// J5, J6: starting the fight and steering.
+/// Starting the fight and steering.
 /// </summary>
 public class FightTests : GameTest
 {
@@ -69,7 +69,7 @@ public class FightTests : GameTest
         Transform camera = GameManager.Instance.MainCamera.transform;
         Run("key Horizontal 1", "wait 4.5");
         Assert.True(Scene.m_Player.Tran.position.x > 3.5f && !Scene.m_Player.IsDead());
-        Near(new Vector3(3, 9.4f, Scene.m_Player.Tran.position.z), camera.position);
+        Near(new Vector3(3, GameDefaultData.CameraOffset.y, Scene.m_Player.Tran.position.z), camera.position);
 
         Run("wait 2");
         Assert.True(Scene.m_Player.IsDead());
