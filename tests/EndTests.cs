@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// J8-J11: waves and the boss, victory, defeat, pause and replay.
+/// Waves and the boss, victory, defeat, pause and replay.
 /// </summary>
 public class EndTests : GameTest
 {

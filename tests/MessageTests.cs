@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// J13: MessageManager and Notification.
+/// MessageManager and Notification.
 /// </summary>
 public class MessageTests
 {

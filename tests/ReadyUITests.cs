@@ -6,7 +6,7 @@ using TMPro;
 using Xunit;
 
 /// <summary>
-/// J1-J4: the ready screen.
+/// The ready screen.
 /// </summary>
 public class ReadyUITests : GameTest
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J12, J14-J16: the object pool and timed audio, the scene tools, the SDK start, the debugger
+/// The object pool and timed audio, the scene tools, the SDK start, the debugger
 /// module.
 /// </summary>
 public class ToolTests : GameTest
